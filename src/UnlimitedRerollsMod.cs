@@ -85,7 +85,7 @@ namespace UnlimitedRerollsMod
                 // Debug logging (conditional based on config)
                 if (ModConfig.Config.RerollMod.ShowDebugMessages)
                 {
-                    MelonLogger.Msg($"[RerollMod] Processing reroll request");
+                    MelonLogger.Msg("[RerollMod] Processing reroll request");
                     MelonLogger.Msg($"[RerollMod] Current upgrade option: {__instance._upgradeOption?.name ?? "Unknown"}");
                 }
 
